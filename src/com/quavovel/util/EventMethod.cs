@@ -1,0 +1,10 @@
+namespace com.quavovel.util
+{
+    public enum EventMethod
+    {
+       OnEnable,
+	   Awake,
+	   Start
+    }
+
+}

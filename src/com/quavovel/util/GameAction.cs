@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace com.quavovel.util
+{
+    public delegate T GameAction<T, U>(U obj);
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace com.quavovel.util
+{
+    public interface IPassTriggerEvent
+    {
+        void OnEnterTrigger(Transform passObj, Collider other);
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace com.quavovel.util
+{
+    public enum LevelType
+    {
+        Index, Name
+    }
+
+}

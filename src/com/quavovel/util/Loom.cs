@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace com.quavovel.util
+{
+    public class Loom : MonoBehaviour
+    {
+
+        #region Public Methods
+
+        public static void QueueOnMainThread(UnityEvent mainThreadDelegate)
+        {
+            Monitor.Enter(mainThreadQueue);
+            try
+            {
+                mainThreadQueue.Enqueue(mainThreadDelegate);
+            }
+            finally
+            {
+                Monitor.Exit(mainThreadQueue);
+            }
+        }
+
+        #endregion
+        #region Private Methods
+
+        private void Update()
+        {
+            if (Monitor.TryEnter(mainThreadQueue))
+            {
+                try
+                {
+                    while (mainThreadQueue.Count > 0)
+                    {
+                        var mainThread = mainThreadQueue.Dequeue();
+                        mainThread.Invoke();
+                    }
+                }
+                finally
+                {
+                    Monitor.Exit(mainThreadQueue);
+                }
+            }
+        }
+
+        #endregion
+        #region Private Members
+
+        private static Queue<UnityEvent> mainThreadQueue = new Queue<UnityEvent>();
+
+        #endregion
+    }
+}
