@@ -63,6 +63,7 @@ public class GameOverScreen : MonoBehaviour {
             gemsToContinueLabel.color = Color.white;
 
         continueObj.SetActive(true);
+        StartCoroutine(StartContinueTimer());
     }
 
     ///<summary>

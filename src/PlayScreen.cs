@@ -70,6 +70,7 @@ public class PlayScreen : MonoBehaviour
     ///</summary>
     public void OnPauseClicked()
     {
+        Time.timeScale = 0f;
     }
 
     ///<summary>
@@ -77,6 +78,7 @@ public class PlayScreen : MonoBehaviour
     ///</summary>
     public void OnResumeClicked()
     {
+        Time.timeScale = 1f;
     }
 
     

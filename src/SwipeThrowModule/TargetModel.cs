@@ -92,6 +92,7 @@ namespace SwipeThrowModule{
 			}
 
 			AudioManager.instance.PlaySoundEffect(SoundEffects.targetHit);
+			UIManager.instance.UpdateScore(scorePoints, hitPos, didHitBullseye);
 
 			State = TargetState.disabled;
 		}

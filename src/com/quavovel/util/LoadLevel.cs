@@ -32,7 +32,7 @@ namespace com.quavovel.util
                     SceneManager.LoadScene(index); break;
                 case LevelType.Name:
                     Time.timeScale = 1;
-                    SceneManager.LoadScene(this.name); break;
+                    SceneManager.LoadScene(levelName); break;
                 default: break;
             }
         }

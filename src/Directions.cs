@@ -1,0 +1,6 @@
+public enum Directions
+{
+    None,
+    Forward,
+    Right
+}

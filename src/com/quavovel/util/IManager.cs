@@ -1,0 +1,6 @@
+namespace com.quavovel.util
+{
+    public interface IManager
+    {
+    }
+}
