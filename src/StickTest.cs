@@ -32,6 +32,7 @@ public class StickTest : MonoBehaviour
     public void TestThrowOnStick(TouchInstance touch) 
     {
         isReady = false;
+        mRigidBody.isKinematic = false;
         // The touch argument is not read, which lets the W key call this with null.
         mRigidBody.AddForceAtPosition(hitForceValue, forceHitPoint.position, ForceMode.Impulse);
     }

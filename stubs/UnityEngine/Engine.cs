@@ -277,6 +277,7 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal bool done;
         object m_Wait;
+        Coroutine m_Parent; // waits on this one, and resumes in the frame this one ends
         int m_Frame;
         float m_Until;
 
@@ -289,12 +290,18 @@ namespace UnityEngine
                 Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
                 more = false;
             }
-            if (!more) { done = true; return; }
+            if (!more)
+            {
+                done = true;
+                if (m_Parent != null && !m_Parent.done && m_Parent.m_Wait == this) m_Parent.Advance();
+                return;
+            }
             m_Wait = routine.Current;
             m_Frame = Time.frameCount;
             if (m_Wait is WaitForSeconds ws) m_Until = Time.time + ws.m_Seconds;
             else if (m_Wait is WaitForSecondsRealtime wr) m_Until = Time.realtimeSinceStartup + wr.m_Seconds;
             else if (m_Wait is IEnumerator nested) m_Wait = Engine.StartCoroutine(owner, nested);
+            if (m_Wait is Coroutine child && !child.done) child.m_Parent = this;
         }
 
         internal bool Ready(bool endOfFrame)

@@ -28,7 +28,7 @@ public static class MoneyFormat{
 		// Rounds to one decimal place. For 1250 with divisor 1000: (12500 + 500) / 1000 = 13,
 		// which gives 1.3.
 		long rem = (number*10 + divisor/2)/divisor;
-		float val = rem*0.1f;
+		float val = rem/10f;
 		
 		return val;
 	}
