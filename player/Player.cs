@@ -217,7 +217,8 @@ public class Player
         return sb.ToString();
     }
 
-    /// <summary>What the screen shows: the active UI objects with their texts, then the GUI labels.</summary>
+    /// <summary>What the screen shows: the active UI objects with their texts, where the bodies are,
+    /// then the GUI labels.</summary>
     public static List<string> Snapshot()
     {
         var lines = new List<string>();
@@ -237,6 +238,11 @@ public class Player
         else if (image != null && image.enabled)
             lines.Add(path + (image.sprite != null ? " [" + image.sprite.name + "]" : "") +
                       (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.0", CultureInfo.InvariantCulture) : ""));
+        if (t.GetComponent<Rigidbody>() != null)
+        {
+            Vector3 at = t.position;
+            lines.Add(string.Format(CultureInfo.InvariantCulture, "{0} at ({1:0.0}, {2:0.0}, {3:0.0})", path, at.x, at.y, at.z));
+        }
         foreach (Transform c in t)
             if (c.gameObject.activeSelf) Describe(c, path == "" ? c.name : path + "/" + c.name, lines);
     }
