@@ -66,7 +66,7 @@ public class Player
                 default: return "Unknown command: " + words[0] + " (call, swipe, tap, key, wait, show, quit)\n";
             }
         }
-        catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException || e is InvalidOperationException)
+        catch (Exception e)
         {
             return "Can't run '" + line + "': " + e.Message + "\n";
         }

@@ -67,7 +67,6 @@ namespace UnityEngine
                 Debug.Log("Animation " + name + " plays on " + gameObject.name);
             }
         }
-        public void ResetTrigger(string name) { m_Bools[name] = false; }
         public void Play(string stateName)
         {
             var clip = Find(stateName);

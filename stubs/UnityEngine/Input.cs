@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Escape, Space, Return, A, D, R, S, W, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum KeyCode { None, Escape, R, W }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 

@@ -187,13 +187,6 @@ namespace UnityEngine
             foreach (var c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
             return null;
         }
-        public T GetComponentInChildren<T>()
-        {
-            var c = GetComponent<T>();
-            if (c != null) return c;
-            foreach (var ch in m_Transform.m_Children) { c = ch.gameObject.GetComponentInChildren<T>(); if (c != null) return c; }
-            return default(T);
-        }
 
         public static GameObject Find(string name)
         {
@@ -213,7 +206,6 @@ namespace UnityEngine
         public bool CompareTag(string t) { return m_GameObject.tag == t; }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
@@ -254,7 +246,6 @@ namespace UnityEngine
             return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object
@@ -278,8 +269,6 @@ namespace UnityEngine
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
-        public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int i) { return m_Children[i]; }
         public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
@@ -299,7 +288,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = Normalize(value); } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
 
         public Vector3 position

@@ -36,7 +36,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
         public ContactPoint[] contacts;
-        public Vector3 relativeVelocity;
     }
 
     public abstract class Collider : Component
@@ -67,10 +66,8 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public float mass = 1f;
-        public float drag;
         public float angularDrag = 0.05f;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity += Change(force, mode); }
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
         {
             Vector3 dv = Change(force, mode);
@@ -155,17 +152,16 @@ namespace UnityEngine
                     else if (entered)
                     {
                         Vector3 p = ContactPoint(a, b);
-                        Engine.SendToObject(a.gameObject, "OnCollisionEnter", MakeCollision(b, p, ra, rb));
-                        Engine.SendToObject(b.gameObject, "OnCollisionEnter", MakeCollision(a, p, rb, ra));
+                        Engine.SendToObject(a.gameObject, "OnCollisionEnter", MakeCollision(b, p));
+                        Engine.SendToObject(b.gameObject, "OnCollisionEnter", MakeCollision(a, p));
                     }
                 }
             s_Pairs = now;
         }
 
-        static Collision MakeCollision(Collider other, Vector3 p, Rigidbody mine, Rigidbody theirs)
+        static Collision MakeCollision(Collider other, Vector3 p)
         {
-            Vector3 v = (theirs != null ? theirs.velocity : Vector3.zero) - (mine != null ? mine.velocity : Vector3.zero);
-            return new Collision { collider = other, contacts = new[] { new ContactPoint { point = p } }, relativeVelocity = v };
+            return new Collision { collider = other, contacts = new[] { new ContactPoint { point = p } } };
         }
 
         static Vector3 ContactPoint(Collider a, Collider b)

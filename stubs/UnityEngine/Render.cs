@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         public static Camera main
         {
@@ -57,9 +56,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float pitch = 1f;
-        public float volume = 1f;
         public bool mute;
-        public bool loop;
         public bool isPlaying { get; private set; }
 
         public void Play()
@@ -87,7 +84,6 @@ namespace UnityEngine
             m_Pixels = new Color[width * height];
         }
         public void SetPixel(int x, int y, Color c) { m_Pixels[y * width + x] = c; }
-        public Color GetPixel(int x, int y) { return m_Pixels[y * width + x]; }
         public void Apply() { }
     }
     public class Sprite : Object { public Sprite(string name) { this.name = name; } }
