@@ -10,7 +10,6 @@ public class AudioManager : MonoBehaviour
 
     public AudioSource bgAudioSource;
     public AudioSource fxAudioSource;
-    public AudioClip bgMusicClip;
     public AudioClip[] soundEffectClips;    ///indexed by SoundEffects
 
     public bool isSoundOn;
@@ -37,7 +36,6 @@ public class AudioManager : MonoBehaviour
 
     public void PlayBGLevelMusic()
     {
-        bgAudioSource.clip = bgMusicClip;
         bgAudioSource.Play();
     }
 

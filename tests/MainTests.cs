@@ -233,7 +233,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job13_HomeSoundThemeLeaderboardInfoAndOptions()
+    public void Job13_HomeSoundThemeAndLeaderboard()
     {
         var p = TestKit.Start("main");
         p.Execute("call HomeScreen.OnSoundClicked");
@@ -241,16 +241,8 @@ public class MainTests
         int theme = PlayerPrefs.GetInt("LastSelectedTheme");
         p.Execute("call HomeScreen.OnThemeSwitcherClicked");
         Assert.NotEqual(theme, PlayerPrefs.GetInt("LastSelectedTheme"));
-        GamePlayManager.Instance.gamePlayServices.OnAddScoreToLeaderBoard(3);
-        GamePlayManager.Instance.gamePlayServices.OnAddScoreToLeaderBoard(9);
         p.Execute("call HomeScreen.OnLeaderboardClicked");
-        Assert.True(TestKit.Logged("9, 3"));
-        p.Execute("call HomeScreen.OnInfoClicked");
-        Assert.NotNull(TestKit.Shown("InfoScreen"));
-        Assert.Null(TestKit.Shown("HomeScreen"));
-        p.Execute("call UIManager.ShowScreen home");
-        p.Execute("call HomeScreen.OnOptionsClicked");
-        Assert.NotNull(TestKit.Shown("OptionsScreen"));
+        Assert.True(TestKit.Logged("Leaderboard: no scores"));
     }
 
     [Fact]

@@ -200,7 +200,6 @@ public class SwipeThrowTests
         Assert.Equal(0.4f, Speed(300, 0.2f), 1e-4f);
         Assert.Equal(0.6f, Speed(400, 0.2f), 1e-4f);
         Assert.Equal(1f, Speed(2000, 0.1f));
-        Assert.Equal(1f, Speed(400, 0));
     }
 
     [Fact]

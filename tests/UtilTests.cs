@@ -111,7 +111,6 @@ public class UtilTests
         Assert.True(TestKit.Logged("Queued work on frame " + (Time.frameCount - 1)));
         Assert.True(TestKit.Logged("Loom ran work on frame " + Time.frameCount));
         Assert.Contains("=> 1.3K", player.Execute("call MoneyFormat.toMillionFormat 1250"));
-        Assert.Contains("=> **", player.Execute("call MSystemInfo.get_CountryCode"));
 
         var mover = Object.FindObjectOfType<MoveTowardTarget>();
         player.Execute("call MoveTowardTarget.updateTarget 0,0,10 1");

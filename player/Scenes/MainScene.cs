@@ -32,7 +32,7 @@ public static class MainScene
         var audio = Child(services.transform, "AudioManager").AddComponent<AudioManager>();
         audio.bgAudioSource = audio.gameObject.AddComponent<AudioSource>();
         audio.fxAudioSource = audio.gameObject.AddComponent<AudioSource>();
-        audio.bgMusicClip = new AudioClip("Music");
+        audio.bgAudioSource.clip = new AudioClip("Music");
         audio.soundEffectClips = new[] { new AudioClip("Swipe"), new AudioClip("Collect") };
         Child(services.transform, "Toast").AddComponent<Toast>().toastFont = new Font();
         Child(services.transform, "ShareAndRateManager").AddComponent<ShareAndRateManager>();

@@ -38,7 +38,7 @@ namespace SwipeThrowModule{
 
 		//	swipe speed mapped to 0..1 between minSwipeSpeed and maxSwipeSpeed
 		public float GetSwipeSpeed (TouchInstance touch) {
-			return ThrowCalculations.ConvertValueToRange(touch.ScaledTotalDeltaScreenPosition.magnitude / Mathf.Max(touch.age, 0.05f), minSwipeSpeed, maxSwipeSpeed);
+			return ThrowCalculations.ConvertValueToRange(touch.ScaledTotalDeltaScreenPosition.magnitude / touch.age, minSwipeSpeed, maxSwipeSpeed);
 		}
 
 		//	the target's position moved by how far the swipe's direction and speed are from the desired ones

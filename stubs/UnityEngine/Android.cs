@@ -15,11 +15,6 @@ namespace UnityEngine
 
         internal AndroidJavaObject(object obj) { m_Object = obj; m_Type = obj == null ? null : obj.GetType(); }
         protected AndroidJavaObject(Type type) { m_Type = type; }
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            m_Type = FindClass(className);
-            m_Object = Activator.CreateInstance(m_Type, Unwrap(args));
-        }
 
         internal static Type FindClass(string className)
         {

@@ -31,7 +31,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public float normalizedTime;
-        public float length;
     }
 
     public class StateMachineBehaviour : ScriptableObject
@@ -82,7 +81,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { normalizedTime = m_Time, length = m_Clip != null ? m_Clip.length : 0f };
+            return new AnimatorStateInfo { normalizedTime = m_Time };
         }
 
         AnimationClip Find(string name)

@@ -65,9 +65,7 @@ namespace UnityEngine
             return id;
         }
         public static void SetGlobalFloat(int id, float value) { s_Values[id] = value; }
-        public static void SetGlobalFloat(string name, float value) { SetGlobalFloat(PropertyToID(name), value); }
         public static void SetGlobalColor(int id, Color value) { s_Values[id] = value; }
-        public static void SetGlobalColor(string name, Color value) { SetGlobalColor(PropertyToID(name), value); }
         public static float GetGlobalFloat(string name) { return s_Values.TryGetValue(PropertyToID(name), out var v) && v is float f ? f : 0f; }
         public static Color GetGlobalColor(string name) { return s_Values.TryGetValue(PropertyToID(name), out var v) && v is Color c ? c : Color.clear; }
         internal static void Reset() { s_Values.Clear(); }

@@ -37,7 +37,6 @@ namespace UnityEngine
             s_Scenes[name] = build;
             if (!s_SceneOrder.Contains(name)) s_SceneOrder.Add(name);
         }
-        public static IList<string> SceneNames { get { return s_SceneOrder; } }
         internal static string SceneName(int index) { return index >= 0 && index < s_SceneOrder.Count ? s_SceneOrder[index] : null; }
         internal static void RequestScene(string name)
         {

@@ -31,8 +31,6 @@ namespace UnityEngine
         }
         /// <summary>Host: a key pressed in the next frame.</summary>
         public static void PressKey(KeyCode key) { s_Queued.Add(key); }
-        /// <summary>Host: the touches of the next frame (none unless set).</summary>
-        public static void SetTouches(IEnumerable<Touch> touches) { s_Touches.Clear(); s_Touches.AddRange(touches); }
 
         internal static void BeginFrame()
         {

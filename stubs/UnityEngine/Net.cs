@@ -13,17 +13,14 @@ namespace UnityEngine
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         AssetBundle m_Bundle;
 
-        public string url { get; }
         public byte[] bytes { get; private set; } = new byte[0];
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
         public override bool keepWaiting { get { return false; } }
 
         // The request completes before the constructor returns, so game time never waits on it.
         public WWW(string url)
         {
-            this.url = url;
             string address = url.Contains("://") ? url : "http://" + url;
             try
             {

@@ -21,20 +21,17 @@ namespace UnityEngine
         public Vector3 point;
         public Vector3 normal;
         public float distance;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public struct ContactPoint
     {
         public Vector3 point;
-        public Vector3 normal;
     }
 
     public class Collision
     {
         public Collider collider;
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
         public ContactPoint[] contacts;
     }
 

@@ -47,8 +47,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length = 1f;
-        public AudioClip() { }
         public AudioClip(string name) { this.name = name; }
     }
 
@@ -57,14 +55,12 @@ namespace UnityEngine
         public AudioClip clip;
         public float pitch = 1f;
         public bool mute;
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = clip != null;
             if (clip != null && !mute) Debug.Log("Sound " + clip.name);
         }
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
         public void PlayOneShot(AudioClip c)
         {
             if (c != null && !mute) Debug.Log("Sound " + c.name);
@@ -88,12 +84,11 @@ namespace UnityEngine
     }
     public class Sprite : Object { public Sprite(string name) { this.name = name; } }
     public class Font : Object { }
-    public class Material : Object { public Color color = Color.white; }
+    public class Material : Object { }
 
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
@@ -154,7 +149,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public Font font;
     }
 
     public class Image : Graphic
