@@ -151,9 +151,8 @@ public class GamePlayManager : Singleton<GamePlayManager> {
         if (gameState != GameState.playing)
             return;
 
-        // CancelInvoke drops every pending Invoke on this component, including the back-button
-        // reset.
-        CancelInvoke();
+        // Only a pending game over is dropped; the back-button reset stays.
+        CancelInvoke("OnGameOver");
        
         consecutiveFails++;
         // Equality turns help on once, at the threshold; it stays on until the stick stands up
@@ -195,8 +194,8 @@ public class GamePlayManager : Singleton<GamePlayManager> {
 
     public void OnStickFall()
     {
-        // Cancels first, so any fall clears a pending delay, even when not playing.
-        CancelInvoke();
+        // Cancels first, so any fall clears a pending game over, even when not playing.
+        CancelInvoke("OnGameOver");
 
         if (gameState != GameState.playing)
             return;

@@ -83,6 +83,7 @@ public class HomeScreen : MonoBehaviour
     {
         bestScoreLabel.text = PlayerPrefsManager.BestScore.ToString();
         gemsLabel.text = PlayerPrefsManager.Gems.ToString();
+        soundIcon.sprite = PlayerPrefsManager.IsSoundOn ? soundOnIcon : soundOffIcon;
 
         // Themes are shuffled on every refresh, so each enable or start changes the theme.
         OnThemeSwitcherClicked();

@@ -33,8 +33,8 @@ public class PlayScreen : MonoBehaviour
         gameScore.text = score.ToString();
 
         // The flag keeps the new-best indicator from being raised again for later scores in the
-        // same run.
-        if (!hasPassedHighScore && PlayerPrefsManager.CheckForHighScore(score))
+        // same run. Only game over saves the best.
+        if (!hasPassedHighScore && score > PlayerPrefsManager.BestScore)
             ShowNewBestScore();
     }
     

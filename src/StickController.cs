@@ -320,8 +320,11 @@ public class StickController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // The R key restarts from the original position.
+        // The R key restarts from the original position, ready for a swipe during a run.
         if (Input.GetKeyDown(KeyCode.R))
+        {
             ResetToStart();
+            SetReady(GamePlayManager.Instance.gameState == GameState.playing);
+        }
     }
 }

@@ -17,6 +17,13 @@ public class MainTests
     static Transform Stick { get { return GameObject.Find("Stick").transform; } }
     static Transform Moving { get { return GameObject.Find("Animated").transform; } }
 
+    // The course piece the stick stands on.
+    static Platform Under(Vector3 at)
+    {
+        return Engine.Components().OfType<Platform>().First(x => x.isActiveAndEnabled
+            && Mathf.Abs(x.transform.position.x - at.x) < MainScene.Tile / 2 && Mathf.Abs(x.transform.position.z - at.z) < MainScene.Tile / 2);
+    }
+
     // One flip forward, then a tap in its second half that stands it up on the next upright turn.
     static void FlipAndStand(Player p)
     {
@@ -75,7 +82,7 @@ public class MainTests
             .OrderBy(x => x.platformIndex).ToList();
         Assert.Equal(10, placed.Count);
         for (int i = 0; i < 6; i++)
-            Assert.True(Vector3.Distance(new Vector3(0, 0, MainScene.Tile * (i + 0.5f)), placed[i].transform.position) < 1e-3f);
+            Assert.True(Vector3.Distance(new Vector3(0, 0, MainScene.Tile * i), placed[i].transform.position) < 1e-3f);
         Assert.Equal(Vector3.zero, Stick.position);
         Assert.True(Stick.GetComponent<Rigidbody>().isKinematic);
     }
@@ -108,39 +115,53 @@ public class MainTests
         p.Execute("tap");
         Assert.True(TestKit.Logged("StickTop perfectly hit on Tap"));
         Assert.True(TestKit.Logged("Animation PerfectStop plays"));
-        Assert.Equal("4", TestKit.Shown("PlayScreen/Score"));
+        // Two landings, the gem on the third piece and the perfect stop.
+        Assert.Equal("9", TestKit.Shown("PlayScreen/Score"));
     }
 
     [Fact]
     public void Job06_FallEndsTheRunOnTheGameOverScreen()
     {
-        var p = Run(() => PlayerPrefs.SetInt("Gems", 2));
+        var p = Run(() => { PlayerPrefs.SetInt("Gems", 2); PlayerPrefs.SetInt("BestScore", 4); });
         FlipAndStand(p);
+        Assert.Null(TestKit.Shown("PlayScreen/NewBest"));
         FlipAndStand(p);
         Assert.NotNull(TestKit.Shown("PlayScreen/NewBest"));
         p.Execute("swipe 400 30");
         p.Execute("wait 1.5");
         Assert.Null(TestKit.Shown("GameOverScreen"));
         p.Execute("wait 1.5");
-        Assert.Equal("2", TestKit.Shown("GameOverScreen/Score"));
-        Assert.Equal("2", TestKit.Shown("GameOverScreen/Gems"));
-        Assert.Equal("2", TestKit.Shown("GameOverScreen/Best"));
+        Assert.Equal("7", TestKit.Shown("GameOverScreen/Score"));
+        Assert.Equal("3", TestKit.Shown("GameOverScreen/Gems"));
+        Assert.Equal("7", TestKit.Shown("GameOverScreen/Best"));
         Assert.Equal("5 [red]", TestKit.Shown("GameOverScreen/Continue/Cost"));
         Assert.NotNull(TestKit.Shown("GameOverScreen/WatchAd"));
-        Assert.True(TestKit.Logged("Leaderboard"));
+        Assert.True(TestKit.Logged("Leaderboard: score 7 posted"));
         p.Execute("wait 3.5");
         Assert.Null(TestKit.Shown("GameOverScreen/Continue"));
     }
 
     [Fact]
-    public void Job07_PiecesBehindAreRecycledAheadAsTheStickAdvances()
+    public void Job07_PiecesBehindAreRecycledAheadAsTheStickAdvancesThroughATurn()
     {
         var p = Run();
-        p.Execute("swipe 20 400");
-        p.Execute("wait 8.2");
-        Assert.DoesNotContain(Engine.Components().OfType<Platform>(), x => x.isActiveAndEnabled && x.transform.position.z < 4f);
-        Assert.Equal(12, (int)Field(PlatformManagerOptimized.Instance, "placedPlatformsCount"));
-        Assert.Equal(10, Engine.Components().OfType<Platform>().Count(x => x.isActiveAndEnabled));
+        bool turned = false;
+        for (int i = 0; i < 12 && !turned; i++)
+        {
+            var piece = Under(Stick.position);
+            turned = piece.endPoint.position.x > piece.transform.position.x + 1f;
+            p.Execute(turned ? "swipe 400 30" : "swipe 20 400");
+            p.Execute("wait 1.2");
+            p.Execute("tap");
+            p.Execute("wait 0.5");
+            Assert.True(piece.endPoint.position == Under(Stick.position).transform.position);
+        }
+        Assert.True(turned);
+        Assert.Null(TestKit.Shown("GameOverScreen"));
+        var active = Engine.Components().OfType<Platform>().Where(x => x.isActiveAndEnabled).ToList();
+        Assert.Equal(10, active.Count);
+        Assert.DoesNotContain(active, x => x.transform.position == Vector3.zero);
+        Assert.True((int)Field(PlatformManagerOptimized.Instance, "placedPlatformsCount") > 10);
     }
 
     [Fact]
@@ -173,7 +194,8 @@ public class MainTests
         Assert.Equal("1", TestKit.Shown("PlayScreen/Score"));
         FallOff(p);
         p.Execute("call GameOverScreen.OnRetryClicked");
-        Assert.Equal("0", TestKit.Shown("PlayScreen/Score"));
+        // A new run: the coins carry over onto the first piece, whose gem is taken at once.
+        Assert.Equal("5", TestKit.Shown("PlayScreen/Score"));
         FallOff(p);
         p.Execute("call GameOverScreen.OnHomeClicked");
         Assert.NotNull(TestKit.Shown("HomeScreen"));
@@ -223,7 +245,7 @@ public class MainTests
         p.Execute("call OptionsScreen.OnQualityClicked");
         Assert.Equal("LOW", TestKit.Shown("OptionsScreen/Quality"));
         p.Execute("call OptionsScreen.OnHomeClicked");
-        Assert.NotNull(TestKit.Shown("HomeScreen"));
+        Assert.NotNull(TestKit.Shown("HomeScreen/SoundIcon [sound_off]"));
 
         string prefs = PlayerPrefs.path;
         new Player("main", prefs);
@@ -261,10 +283,13 @@ public class MainTests
     [Fact]
     public void Job15_EscapeTwiceWithinASecondQuits()
     {
-        var p = TestKit.Start("main");
+        var p = Run();
+        p.Execute("swipe 400 30");
+        p.Execute("wait 1.2");
         p.Execute("key Escape");
         Assert.NotNull(TestKit.Shown("GUI: Press Again To Quit"));
-        p.Execute("wait 1.1");
+        p.Execute("wait 5");
+        Assert.NotNull(TestKit.Shown("GameOverScreen"));
         p.Execute("key Escape");
         Assert.False(p.Quit);
         p.Execute("wait 0.5");
@@ -294,6 +319,11 @@ public class MainTests
         Assert.True(Stick.position.z > 1f);
         p.Execute("key R");
         Assert.Equal(Vector3.zero, Stick.position);
+        p.Execute("swipe 20 400");
+        p.Execute("wait 1");
+        Assert.False(TestKit.Logged("perfectly"));
+        Assert.True(Moving.position.z > 1f);
+        Assert.Equal("2", TestKit.Shown("PlayScreen/Score"));
     }
 
     [Fact]
@@ -343,7 +373,7 @@ public class MainTests
         Assert.Equal(12, (int)Field(manager, "placedPlatformsCount"));
         var active = Engine.Components().OfType<Platform>().Where(x => x.isActiveAndEnabled).OrderBy(x => x.platformIndex).ToList();
         Assert.Equal(Enumerable.Range(0, 10), active.Select(x => x.platformIndex));
-        Assert.Equal(MainScene.Tile * 2.5f, active[0].transform.position.z, 3);
+        Assert.Equal(MainScene.Tile * 2, active[0].transform.position.z, 3);
     }
 
     [Fact]

@@ -39,8 +39,8 @@ public class SwipeThrowTests
         Transform cam = Camera.main.transform;
         Assert.True(Vector3.Dot(cam.forward, (SwipeThrowScene.TargetPlaces[Selected] - cam.position).normalized) > 0.9999f);
         var data = SwipeThrowCalculator.instance._targets;
-        var marks = GameObject.Find("ForceBar").transform.Find("Sliding Area").Cast<Transform>().Where(t => t.name == "Mark(Clone)");
-        Assert.Equal(data.Select(d => d.desiredSwipeSpeed).OrderBy(v => v), marks.Select(m => ((RectTransform)m).anchorMin.y).OrderBy(v => v));
+        var marks = GameObject.Find("ForceBar").transform.Find("Sliding Area").Cast<Transform>().Where(t => t.name == "Mark(Clone)" && t.gameObject.activeSelf);
+        Assert.Equal(data[Selected].desiredSwipeSpeed, ((RectTransform)marks.Single()).anchorMin.y);
         marks = GameObject.Find("DirectionBar").transform.Find("Sliding Area").Cast<Transform>().Where(t => t.name == "Mark(Clone)");
         Assert.Equal(data.Select(d => (d.desiredSwipeDirection + 1) / 2).OrderBy(v => v), marks.Select(m => ((RectTransform)m).anchorMin.x).OrderBy(v => v));
         Assert.Equal(BallModel.BallState.idle, Ball._ballState);

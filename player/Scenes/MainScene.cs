@@ -114,7 +114,7 @@ public static class MainScene
         var course = Root("Course");
         var platforms = course.AddComponent<PlatformManagerOptimized>();
         platforms.parentObj = course.transform;
-        platforms.startPosition = new Vector3(0, 0, Tile / 2);
+        platforms.startPosition = stick.transform.position;
         var effect = Child(prefabs.transform, "CollectEffect");
         platforms.prefabs = new[]
         {

@@ -162,6 +162,8 @@ namespace SwipeThrowModule
 
         public void SelectTarget(int target)
         {
+            for (int i = 0; i < _perfectValueIndicators.Count; i++)
+                _perfectValueIndicators[i].SetActive(i == target);
         }
 
         /// <summary>
