@@ -104,7 +104,7 @@ public class UtilTests
     }
 
     [Fact]
-    public void LoomMoneyFormatSystemInfoAndMoveTowardTarget()
+    public void LoomMoneyFormatAndMoveTowardTarget()
     {
         var player = TestKit.Start("util");
         player.Execute("call UtilHost.queueFromThread work");
