@@ -65,6 +65,7 @@ public class PlatformManager : MonoBehaviour
     {
         // Stays disabled until HandleGameStart, so Update does not run before a game begins.
         Instance = this;
+        UnityEngine.Random.InitState((int)DateTime.Now.Ticks);
         Init();
         enabled = false;
     }
@@ -131,7 +132,6 @@ public class PlatformManager : MonoBehaviour
     /// </summary>
     private void PlaceNextPlatform()
     {
-        UnityEngine.Random.InitState((int)DateTime.Now.Ticks);
         //If current pattern finished set next platform pattern
         if (currentPlatformIndex >= currentPattern.Length)
         {
@@ -217,7 +217,6 @@ public class PlatformManager : MonoBehaviour
             platform.ResetCoins();
         }
         nextPosition = platform.endPoint.position;
-		CheckForNextBatch();
         if (onPlatformPlaced != null)
         onPlatformPlaced(placedPlatformsCount);
 	}

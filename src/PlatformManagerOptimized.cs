@@ -73,6 +73,8 @@ public class PlatformManagerOptimized : MonoBehaviour
     private void Awake()
     {
         Instance = this;
+        // Seeded once from the clock; reseeding at every placement repeats the seed within a frame.
+        Random.InitState((int) DateTime.Now.Ticks);
         Init();
         enabled = false;
     }
@@ -133,9 +135,6 @@ public class PlatformManagerOptimized : MonoBehaviour
 
     private void PlaceNextPlatform()
     {
-        // Reseeds from the clock on every placement, so later Random.Range calls in this method
-        // use the new seed.
-        Random.InitState((int) DateTime.Now.Ticks);
         if (currentPlatformIndex >= currentPattern.Length)
         {
             currentPlatformIndex = 0;

@@ -43,7 +43,7 @@ public class StickAnimationController : MonoBehaviour
     public void Reset()
     {
         parentObj.localPosition = startPos;
-        parentObj.rotation = startRot;
+        parentObj.localRotation = startRot;
         mAnimator.SetBool("Rotate", false);
         mAnimator.SetTrigger("Reset");
         isAnimationPlaying = false;

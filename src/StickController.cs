@@ -144,8 +144,8 @@ public class StickController : MonoBehaviour
         // Swipe speed becomes whole turns plus a fraction; e.g. speed 2 with weight 1 gives 5 * 2
         // / 1 = 10 turns. Weight must not be zero.
         float timesToRotate = 5 * speed / currentStick.weight;   ///speed to rotation conversion logic depending upon speed of swipe and weight of the stick
-        // Fractional part of the turns, e.g. 10.4 % 10 = 0.4.
-        float decimalPart = timesToRotate % (int)timesToRotate;
+        // Fractional part of the turns, e.g. 10.4 % 1 = 0.4.
+        float decimalPart = timesToRotate % 1;
         
         // The fraction is mapped by SplitValueInto into the .1 to 1.1 range.
         decimalPart = SwipeThrowModule.ThrowCalculations.SplitValueInto(decimalPart, 5, .1f, 1.1f); ///decrease fall speed of the stick using animator 

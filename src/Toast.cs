@@ -61,13 +61,13 @@ public class Toast : MonoBehaviour {
 		GUI.depth = m_depth;
 
 		// The fade-in lasts about one second. After that, alpha follows m_time, so only the final
-		// second visibly fades.
+		// second visibly fades. Time is counted in the repaint pass alone, once a frame.
 		if(TransitionIn <= 1) {
             GUI.color = Color.Lerp(Color.clear, GUI.color, TransitionIn);
-			TransitionIn += Time.deltaTime;
+			TransitionIn += Event.current.type == EventType.Repaint ? Time.deltaTime : 0;
 		}
 		else {
-			m_time -= Time.deltaTime;
+			m_time -= Event.current.type == EventType.Repaint ? Time.deltaTime : 0;
 
             GUI.color = Color.Lerp(Color.clear, GUI.color, m_time);
 		}

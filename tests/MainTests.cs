@@ -98,6 +98,13 @@ public class MainTests
         Assert.InRange(Moving.position.z, 3f, 4.5f);
         Assert.InRange(Moving.position.x, -0.01f, 0.01f);
         Assert.True(Camera.main.transform.position.z > cameraZ + 1f);
+
+        // A swipe too slow for one turn flips the stick under one turn: its loops keep their speed.
+        p = Run();
+        p.Execute("swipe 0 400 1.2");
+        p.Execute("wait 1");
+        Assert.Equal("1", TestKit.Shown("PlayScreen/Score"));
+        Assert.Equal(0.8f, Moving.GetComponent<Animator>().speed);
     }
 
     [Fact]
@@ -288,7 +295,10 @@ public class MainTests
         p.Execute("wait 1.2");
         p.Execute("key Escape");
         Assert.NotNull(TestKit.Shown("GUI: Press Again To Quit"));
-        p.Execute("wait 5");
+        p.Execute("wait 3.5");
+        Assert.NotNull(TestKit.Shown("GUI: Press Again To Quit"));
+        p.Execute("wait 1.5");
+        Assert.Null(TestKit.Shown("GUI: Press Again To Quit"));
         Assert.NotNull(TestKit.Shown("GameOverScreen"));
         p.Execute("key Escape");
         Assert.False(p.Quit);

@@ -151,6 +151,24 @@ public class SwipeThrowTests
         p.Execute("swipe 0 500");
         Assert.True(TestKit.Logged("Touch 0 is still touching the screen") && TestKit.Logged("Touch 0 just became stationary"));
         Assert.True(TestKit.Logged("Touch 0 swiped the screen"));
+
+        // Disabled and enabled again, the listener still hears touches.
+        var listener = UnityEngine.Object.FindObjectOfType<TouchEvents>();
+        listener.enabled = false;
+        listener.enabled = true;
+        p.Execute("tap");
+        Assert.Equal(3, Player.Log.Count(l => l.Contains("began touching the screen")));
+
+        // A touch the system cancels is let go like an ended one.
+        Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Began, position = new Vector2(500, 500) });
+        p.Execute("wait 0.02");
+        Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Canceled, position = new Vector2(500, 500) });
+        p.Execute("wait 0.02");
+        Input.SetTouches();
+        p.Execute("wait 0.1");
+        int held = Player.Log.Count(l => l.Contains("Touch 1 is still touching"));
+        p.Execute("wait 0.5");
+        Assert.Equal(held, Player.Log.Count(l => l.Contains("Touch 1 is still touching")));
     }
 
     [Fact]
@@ -159,7 +177,8 @@ public class SwipeThrowTests
         Engine.Reset();
         var body = new GameObject("Ball").AddComponent<Rigidbody>();
         body.transform.position = new Vector3(1, 2, 0);
-        foreach (var (target, angle, elevation) in new[] { (new Vector3(3, 0, 10), 0f, 0f), (new Vector3(-2, 4, 8), 45f, 45f), (new Vector3(0, 1, 5), 85f, 80f) })
+        // Below the line of sight a throw goes one degree above it; on it, it would need an endless speed.
+        foreach (var (target, angle, elevation) in new[] { (new Vector3(3, 0, 10), 0f, 0f), (new Vector3(-2, 4, 8), 45f, 45f), (new Vector3(0, 1, 5), 85f, 80f), (new Vector3(1, 2, 9), 0f, 1f) })
         {
             Vector3 v = ThrowCalculations.GetVelocityToHitTarget(body, target, angle), d = target - body.transform.position;
             float across = new Vector2(d.x, d.z).magnitude, speed = new Vector2(v.x, v.z).magnitude, t = across / speed;

@@ -152,10 +152,11 @@ public class UtilTests
         TestKit.Start("util");
         var bundles = LoadAssetBundle.Instance;
         Assert.Equal(12, bundles.getVersion("http://127.0.0.1/bundles/VER12/a.zip"));
+        Assert.Equal(4, bundles.getVersion("http://fileserver/drivers/ver4/a.zip"));
         foreach (var (url, warning) in new[]
         {
             ("http://127.0.0.1/a.zip", "ver Key not find in url"),
-            ("http://127.0.0.1/a_ver3", "/ Key not find in url"),
+            ("http://127.0.0.1/ver3", "/ Key not find in url"),
             ("http://127.0.0.1/ver/a.zip", "Version number is not present"),
             ("http://127.0.0.1/verX/a.zip", "Version Number error"),
         })

@@ -9,7 +9,8 @@ namespace SwipeThrowModule{
 			vectorToTarget.y = 0;
 			float xValue = vectorToTarget.magnitude;
 
-			float minAngle = Mathf.Atan(yValue / xValue);
+			// One degree above the line of sight, where the throw would need an endless speed.
+			float minAngle = Mathf.Atan(yValue / xValue) + Mathf.Deg2Rad;
 			float maxAngle = 80 * Mathf.Deg2Rad;
 
 			return Mathf.Clamp(shootAngle, minAngle, maxAngle);

@@ -82,7 +82,7 @@ namespace SwipeThrowModule
             {
                 // Only used when no handle is assigned in the inspector; the child path must exist
                 // or this lookup throws.
-                handle = transform.Find("SlidingArea").Find("Handle").GetComponent<RectTransform>();
+                handle = transform.Find("Sliding Area").Find("Handle").GetComponent<RectTransform>();
             }
 
             // Needs the handle from above, because ResetBar writes its anchors.
@@ -249,7 +249,7 @@ namespace SwipeThrowModule
                 // Each frame covers moveSpeed * deltaTime of the remaining gap, e.g. 5 * 0.016 =
                 // 0.08, so the handle slows as it nears the target.
                 value = Mathf.Lerp(value, updateValTo, moveSpeed * Time.deltaTime);
-                if (value == updateValTo)
+                if (Mathf.Approximately(value, updateValTo))
                 {
                     isUpdating = false;
                     // Once the target is reached, both fields snap back to origin, ready for the

@@ -127,9 +127,9 @@ namespace SwipeThrowModule
 
 				activeTouchInstance.age += Time.unscaledDeltaTime;
 
-				// An ended touch stays active for the frame it ended on and is only moved to the
-				// inactive list on the next frame.
-				if (activeTouchInstance.touchPhase == TouchPhase.Ended)
+				// An ended or cancelled touch stays active for the frame it ended on and is only
+				// moved to the inactive list on the next frame.
+				if (activeTouchInstance.touchPhase == TouchPhase.Ended || activeTouchInstance.touchPhase == TouchPhase.Canceled)
 				{
 					// This allows you to work with a touch on the same frame it ends
 					activeTouchInstances.RemoveAt(i);

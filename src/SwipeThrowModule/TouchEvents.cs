@@ -9,10 +9,10 @@ namespace SwipeThrowModule
     public class TouchEvents : MonoBehaviour
     {
         // Use this for initialization
-        protected virtual void Start()
+        protected virtual void OnEnable()
         {
-			// TouchController.instance must already be set, which its Awake does before any Start
-			// runs.
+			// TouchController.instance must already be set: its Awake must run before this
+			// component is enabled.
 			TouchController.instance.OnTouchDown += OnTouchDown;
 			TouchController.instance.OnTouchSet += OnTouchSet;
 			TouchController.instance.OnTouchUp += OnTouchUp;
@@ -23,7 +23,7 @@ namespace SwipeThrowModule
 
         protected virtual void OnDisable()
         {
-			// Removes the same handlers added in Start so the controller holds no delegates to
+			// Removes the same handlers added in OnEnable so the controller holds no delegates to
 			// this component.
 			TouchController.instance.OnTouchDown -= OnTouchDown;
 			TouchController.instance.OnTouchSet -= OnTouchSet;

@@ -83,8 +83,13 @@ namespace UnityEngine
             foreach (var c in Components())
                 if (c is Animator a && a.isActiveAndEnabled) a.Advance(Time.deltaTime);
             SendAll("LateUpdate");
-            GUI.BeginFrame();
-            SendAll("OnGUI");
+            // OnGUI runs twice a frame, to lay out and to draw; the labels kept are the drawn ones.
+            foreach (var pass in new[] { EventType.Layout, EventType.Repaint })
+            {
+                GUI.BeginFrame();
+                Event.current.type = pass;
+                SendAll("OnGUI");
+            }
             RunCoroutines(true);
             foreach (var o in s_ToDestroy.ToArray()) DestroyNow(o);
             s_ToDestroy.Clear();

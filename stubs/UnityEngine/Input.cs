@@ -29,6 +29,8 @@ namespace UnityEngine
             s_Held = held;
             s_MousePosition = position;
         }
+        /// <summary>Host: the fingers on the screen from the next frame on.</summary>
+        public static void SetTouches(params Touch[] touches) { s_Touches.Clear(); s_Touches.AddRange(touches); }
         /// <summary>Host: a key pressed in the next frame.</summary>
         public static void PressKey(KeyCode key) { s_Queued.Add(key); }
 

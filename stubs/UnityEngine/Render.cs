@@ -112,6 +112,15 @@ namespace UnityEngine
         public GUIContent(string text) { this.text = text; }
     }
 
+    public enum EventType { Layout, Repaint }
+
+    /// <summary>The GUI pass OnGUI is running in: each frame lays out first, then draws.</summary>
+    public class Event
+    {
+        public static Event current { get; } = new Event();
+        public EventType type;
+    }
+
     public static class GUILayoutUtility
     {
         public static Rect GetRect(GUIContent content, GUIStyle style)

@@ -146,14 +146,17 @@ namespace com.quavovel.util
                 if (www.error != null)
                 {
                     CDebug.Warn("AssetBundle WWW error : " + www.error + " Path : " + url);
+                    www.Dispose();
                     yield break;
                 }
                 if (www.assetBundle == null)
                 {
                     CDebug.Warn("WWW Asset Bundle  is null & url is : " + url);
+                    www.Dispose();
                     yield break;
                 }
                 abRef = new AssetBundleRef(url, version, www.assetBundle);
+                www.Dispose();
             }
             else
             {
@@ -179,8 +182,9 @@ namespace com.quavovel.util
 
         public int getVersion(string url)
         {
-            int verIndex = url.IndexOf(VERSION_KEY, StringComparison.OrdinalIgnoreCase);
-            if (verIndex == -1)
+            // The key must start a path segment, so the same letters inside a host or folder name are skipped.
+            int verIndex = url.IndexOf("/" + VERSION_KEY, StringComparison.OrdinalIgnoreCase) + 1;
+            if (verIndex == 0)
             {
                 CDebug.Warn("ver Key not find in url :- " + url);
                 return 0;

@@ -78,9 +78,7 @@ public class NativeBridge : MonoBehaviour
         public bool CheckInternetStatus()
         {
             bool status = false;
-            getActivityContext().Call("runOnUiThread", new AndroidJavaRunnable(() => {
-                status = getAndroidLib().Call<bool>("CheckActiveInternetConnection", getActivityContext());
-            }));
+            status = getAndroidLib().Call<bool>("CheckActiveInternetConnection", getActivityContext());
             return status;
         }
         
