@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The stick game (jobs 1-17) through the main scene as the player builds it.</summary>
+/// <summary>The stick game through the main scene as the player builds it, then its rules.</summary>
 public class MainTests
 {
     static Player Run(Action prefs = null)
@@ -46,7 +46,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job01_StartShowsSavedScoresThemeAndMusic()
+    public void StartShowsSavedScoresThemeAndMusic()
     {
         TestKit.Start("main", () => { PlayerPrefs.SetInt("BestScore", 7); PlayerPrefs.SetInt("Gems", 3); });
         Assert.Equal("7", TestKit.Shown("HomeScreen/BestScore"));
@@ -57,7 +57,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job02_TutorialWalksItsPanelsAndIsRecorded()
+    public void TutorialWalksItsPanelsAndIsRecorded()
     {
         var p = TestKit.Start("main");
         p.Execute("call HomeScreen.OnStartClicked");
@@ -74,7 +74,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job03_RunStartsAtZeroWithTheOpeningPatternAndAReadyStick()
+    public void RunStartsAtZeroWithTheOpeningPatternAndAReadyStick()
     {
         Run();
         Assert.Equal("0", TestKit.Shown("PlayScreen/Score"));
@@ -88,7 +88,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job04_SwipeFlipsTheStickScoringEachLandingWithTheCameraFollowing()
+    public void SwipeFlipsTheStickScoringEachLandingWithTheCameraFollowing()
     {
         var p = Run();
         float cameraZ = Camera.main.transform.position.z;
@@ -108,7 +108,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job05_TapStandsTheStickUpAndAPerfectTapScoresMore()
+    public void TapStandsTheStickUpAndAPerfectTapScoresMore()
     {
         var p = Run();
         FlipAndStand(p);
@@ -127,7 +127,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job06_FallEndsTheRunOnTheGameOverScreen()
+    public void FallEndsTheRunOnTheGameOverScreen()
     {
         var p = Run(() => { PlayerPrefs.SetInt("Gems", 2); PlayerPrefs.SetInt("BestScore", 4); });
         FlipAndStand(p);
@@ -149,7 +149,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job07_PiecesBehindAreRecycledAheadAsTheStickAdvancesThroughATurn()
+    public void PiecesBehindAreRecycledAheadAsTheStickAdvancesThroughATurn()
     {
         var p = Run();
         bool turned = false;
@@ -172,7 +172,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job08_FlippingThroughAGemCollectsIt()
+    public void FlippingThroughAGemCollectsIt()
     {
         var p = Run();
         p.Execute("swipe 20 400");
@@ -184,7 +184,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job09_ContinueByGemsOrAdKeepsTheScoreRetryAndHome()
+    public void ContinueByGemsOrAdKeepsTheScoreRetryAndHome()
     {
         var p = Run(() => PlayerPrefs.SetInt("Gems", 12));
         FlipAndStand(p);
@@ -209,7 +209,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job10_InterstitialAfterTheScheduledNumberOfGames()
+    public void InterstitialAfterTheScheduledNumberOfGames()
     {
         var p = Run();
         FallOff(p);
@@ -223,7 +223,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job11_HelpAfterFailsInARowUntilTheStickStandsUp()
+    public void HelpAfterFailsInARowUntilTheStickStandsUp()
     {
         var p = Run();
         for (int i = 0; i < 3; i++)
@@ -237,7 +237,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job12_OptionsSoundAndQualityAreSavedAndRestored()
+    public void OptionsSoundAndQualityAreSavedAndRestored()
     {
         var p = TestKit.Start("main");
         p.Execute("call HomeScreen.OnOptionsClicked");
@@ -262,7 +262,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job13_HomeSoundThemeAndLeaderboard()
+    public void HomeSoundThemeAndLeaderboard()
     {
         var p = TestKit.Start("main");
         p.Execute("call HomeScreen.OnSoundClicked");
@@ -275,7 +275,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job14_InfoLinksOpen()
+    public void InfoLinksOpen()
     {
         var p = TestKit.Start("main");
         p.Execute("call HomeScreen.OnInfoClicked");
@@ -288,7 +288,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job15_EscapeTwiceWithinASecondQuits()
+    public void EscapeTwiceWithinASecondQuits()
     {
         var p = Run();
         p.Execute("swipe 400 30");
@@ -308,7 +308,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job16_PauseStopsGameTimeAndResumeRestartsIt()
+    public void PauseStopsGameTimeAndResumeRestartsIt()
     {
         var p = Run();
         p.Execute("swipe 20 400");
@@ -322,7 +322,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Job17_RPutsTheStickBackAtItsStart()
+    public void RPutsTheStickBackAtItsStart()
     {
         var p = Run();
         FlipAndStand(p);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The stick test rig (job 24) through its scene as the player builds it.</summary>
+/// <summary>The stick test rig through its scene as the player builds it.</summary>
 public class StickTestTests
 {
     static void AssertThrown(Transform stick, Vector3 start)
@@ -11,7 +11,7 @@ public class StickTestTests
     }
 
     [Fact]
-    public void Job24_WOrASwipeThrowsTheStickAndRPutsItBack()
+    public void WOrASwipeThrowsTheStickAndRPutsItBack()
     {
         var p = TestKit.Start("sticktest");
         Transform stick = GameObject.Find("Stick").transform;

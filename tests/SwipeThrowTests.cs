@@ -5,7 +5,7 @@ using UnityEngine;
 using SwipeThrowModule;
 using Xunit;
 
-/// <summary>The swipe-throw demo (jobs 18-23) through its scene as the player builds it, then its rules.</summary>
+/// <summary>The swipe-throw demo through its scene as the player builds it, then its rules.</summary>
 public class SwipeThrowTests
 {
     // The first round starts a second after the scene.
@@ -31,7 +31,7 @@ public class SwipeThrowTests
     }
 
     [Fact]
-    public void Job18_StartSelectsATargetAimsTheCameraMarksTheBarsAndSetsABall()
+    public void StartSelectsATargetAimsTheCameraMarksTheBarsAndSetsABall()
     {
         Round();
         Assert.True(TestKit.Logged("Sound GameStarted") && TestKit.Logged("Sound Music"));
@@ -48,7 +48,7 @@ public class SwipeThrowTests
     }
 
     [Fact]
-    public void Job19_ASwipeThrowsAtTheTargetMovedByItsErrorAndShowsForceAndDirection()
+    public void ASwipeThrowsAtTheTargetMovedByItsErrorAndShowsForceAndDirection()
     {
         var p = Round();
         p.Execute("swipe 0 500");
@@ -66,7 +66,7 @@ public class SwipeThrowTests
     }
 
     [Fact]
-    public void Job20_AHitShowsItsEffectSoundsAndAddsTheTargetsPoints()
+    public void AHitShowsItsEffectSoundsAndAddsTheTargetsPoints()
     {
         var p = Round();
         int first = Selected;
@@ -85,7 +85,7 @@ public class SwipeThrowTests
     }
 
     [Fact]
-    public void Job21_TheCameraFollowsTheBallComesBackAndTheNextRoundStarts()
+    public void TheCameraFollowsTheBallComesBackAndTheNextRoundStarts()
     {
         var p = Round();
         int first = Selected;
@@ -107,7 +107,7 @@ public class SwipeThrowTests
     }
 
     [Fact]
-    public void Job22_TargetsMoveAndMenusPauseResumeEndAndQuit()
+    public void TargetsMoveAndMenusPauseResumeEndAndQuit()
     {
         var p = Round();
         p.Execute("call SwipeThrowModule.UIManager.ShowMenu pauseMenu");
@@ -142,7 +142,7 @@ public class SwipeThrowTests
     }
 
     [Fact]
-    public void Job23_TouchEventsAreLogged()
+    public void TouchEventsAreLogged()
     {
         var p = TestKit.Start("swipethrow");
         p.Execute("tap");

@@ -15,7 +15,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The maker's library and the small components through the util scene (jobs 25 to 30), then the
+/// The maker's library and the small components through the util scene, then the
 /// rules they rest on. Every request goes to a server the test starts on 127.0.0.1: the proxy
 /// setting sends the probe's outside host there too.
 /// </summary>
