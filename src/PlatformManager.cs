@@ -136,23 +136,23 @@ public class PlatformManager : MonoBehaviour
         if (currentPlatformIndex >= currentPattern.Length)
         {
             currentPlatformIndex = 0;
-            if (Singleton<GamePlayManager>.Instance.currentGameMode != GameMode.zigzag)
+            if (GamePlayManager.Instance.currentGameMode != GameMode.zigzag)
             {
                 // Outside zigzag mode, the first pattern listed for the current difficulty is
                 // always used.
-                patternIndex = GamePlayData.Instance.patternsByDifficulty[(int)Singleton<GamePlayManager>.Instance.Difficulty].patterns[0];
+                patternIndex = GamePlayData.Instance.patternsByDifficulty[(int)GamePlayManager.Instance.Difficulty].patterns[0];
             }
             else
             {
-                patternIndex = GamePlayData.Instance.patternsByDifficultyZigZag[(int)Singleton<GamePlayManager>.Instance.Difficulty].patterns[UnityEngine.Random.Range(0,GamePlayData.Instance.patternsByDifficultyZigZag[(int)Singleton<GamePlayManager>.Instance.Difficulty].patterns.Length)];
+                patternIndex = GamePlayData.Instance.patternsByDifficultyZigZag[(int)GamePlayManager.Instance.Difficulty].patterns[UnityEngine.Random.Range(0,GamePlayData.Instance.patternsByDifficultyZigZag[(int)GamePlayManager.Instance.Difficulty].patterns.Length)];
                 // On the first zigzag pick there is no previous pattern, so the first pick counts
                 // as its own previous one.
                 if (lastSelectedPattern ==-1)
                 {
                     lastSelectedPattern = patternIndex;
                 }
-                lowerLimit = GamePlayData.Instance.patternsByDifficultyZigZag[(int)Singleton<GamePlayManager>.Instance.Difficulty].minPlatformLength;
-                upperLimit = GamePlayData.Instance.patternsByDifficultyZigZag[(int)Singleton<GamePlayManager>.Instance.Difficulty].maxPlatformLength;
+                lowerLimit = GamePlayData.Instance.patternsByDifficultyZigZag[(int)GamePlayManager.Instance.Difficulty].minPlatformLength;
+                upperLimit = GamePlayData.Instance.patternsByDifficultyZigZag[(int)GamePlayManager.Instance.Difficulty].maxPlatformLength;
 
                 // limit counts how many times in a row the same pattern has been picked. Below the
                 // minimum, the last pattern is forced again; at the maximum, a different one is
@@ -161,7 +161,7 @@ public class PlatformManager : MonoBehaviour
                 {
                     while (patternIndex != lastSelectedPattern)
                     {
-                        patternIndex = GamePlayData.Instance.patternsByDifficultyZigZag[(int)Singleton<GamePlayManager>.Instance.Difficulty].patterns[UnityEngine.Random.Range(0, GamePlayData.Instance.patternsByDifficultyZigZag[(int)Singleton<GamePlayManager>.Instance.Difficulty].patterns.Length)];
+                        patternIndex = GamePlayData.Instance.patternsByDifficultyZigZag[(int)GamePlayManager.Instance.Difficulty].patterns[UnityEngine.Random.Range(0, GamePlayData.Instance.patternsByDifficultyZigZag[(int)GamePlayManager.Instance.Difficulty].patterns.Length)];
                     }
                     limit++;
                 }
@@ -169,13 +169,13 @@ public class PlatformManager : MonoBehaviour
                 {
                     while (patternIndex == lastSelectedPattern)
                     {
-                        patternIndex = GamePlayData.Instance.patternsByDifficultyZigZag[(int)Singleton<GamePlayManager>.Instance.Difficulty].patterns[UnityEngine.Random.Range(0, GamePlayData.Instance.patternsByDifficultyZigZag[(int)Singleton<GamePlayManager>.Instance.Difficulty].patterns.Length)];
+                        patternIndex = GamePlayData.Instance.patternsByDifficultyZigZag[(int)GamePlayManager.Instance.Difficulty].patterns[UnityEngine.Random.Range(0, GamePlayData.Instance.patternsByDifficultyZigZag[(int)GamePlayManager.Instance.Difficulty].patterns.Length)];
                     }
                     limit = 1;
                 }
                 else
                 {
-                    patternIndex = GamePlayData.Instance.patternsByDifficultyZigZag[(int)Singleton<GamePlayManager>.Instance.Difficulty].patterns[UnityEngine.Random.Range(0, GamePlayData.Instance.patternsByDifficultyZigZag[(int)Singleton<GamePlayManager>.Instance.Difficulty].patterns.Length)];
+                    patternIndex = GamePlayData.Instance.patternsByDifficultyZigZag[(int)GamePlayManager.Instance.Difficulty].patterns[UnityEngine.Random.Range(0, GamePlayData.Instance.patternsByDifficultyZigZag[(int)GamePlayManager.Instance.Difficulty].patterns.Length)];
                     if (patternIndex == lastSelectedPattern)
                     {
                         limit++;
@@ -208,7 +208,7 @@ public class PlatformManager : MonoBehaviour
         {
             startActivatingCoins = !startActivatingCoins;
         }
-        if (startActivatingCoins && Singleton<GamePlayManager>.Instance.currentGameMode !=GameMode.zigzag)
+        if (startActivatingCoins && GamePlayManager.Instance.currentGameMode !=GameMode.zigzag)
         {
             platform.ActivateCoins();
         }

@@ -139,25 +139,25 @@ public class PlatformManagerOptimized : MonoBehaviour
         {
             currentPlatformIndex = 0;
 
-            if (Singleton<GamePlayManager>.Instance.currentGameMode == GameMode.normal)
+            if (GamePlayManager.Instance.currentGameMode == GameMode.normal)
             {
                 patternIndex = 5;
             }
-            else if (Singleton<GamePlayManager>.Instance.currentGameMode == GameMode.normal)
+            else if (GamePlayManager.Instance.currentGameMode == GameMode.normal)
             {
                 patternIndex = GamePlayData.Instance
-                    .patternsByDifficulty[(int) Singleton<GamePlayManager>.Instance.Difficulty].patterns[
+                    .patternsByDifficulty[(int) GamePlayManager.Instance.Difficulty].patterns[
                         Random.Range(0,
                             GamePlayData.Instance.patternsByDifficulty[
-                                (int) Singleton<GamePlayManager>.Instance.Difficulty].patterns.Length)];
+                                (int) GamePlayManager.Instance.Difficulty].patterns.Length)];
             }
             else
             {
                 patternIndex = GamePlayData.Instance
-                    .patternsByDifficultyZigZag[(int)Singleton<GamePlayManager>.Instance.Difficulty].patterns[
+                    .patternsByDifficultyZigZag[(int)GamePlayManager.Instance.Difficulty].patterns[
                         Random.Range(0,
                             GamePlayData.Instance.patternsByDifficultyZigZag[
-                                (int)Singleton<GamePlayManager>.Instance.Difficulty].patterns.Length)];
+                                (int)GamePlayManager.Instance.Difficulty].patterns.Length)];
 
                 // On the first zigzag pick there is no previous pattern, so the first pick counts
                 // as the previous one.
@@ -168,10 +168,10 @@ public class PlatformManagerOptimized : MonoBehaviour
 
                 lowerLimit =
                     GamePlayData.Instance.patternsByDifficultyZigZag[
-                        (int) Singleton<GamePlayManager>.Instance.Difficulty].minPlatformLength;
+                        (int) GamePlayManager.Instance.Difficulty].minPlatformLength;
                 upperLimit =
                     GamePlayData.Instance.patternsByDifficultyZigZag[
-                        (int) Singleton<GamePlayManager>.Instance.Difficulty].maxPlatformLength;
+                        (int) GamePlayManager.Instance.Difficulty].maxPlatformLength;
 
                 // limit counts how many times in a row the same pattern has been chosen. Below the
                 // minimum, the previous pattern is forced again. This needs lastSelectedPattern to
@@ -181,10 +181,10 @@ public class PlatformManagerOptimized : MonoBehaviour
                     while (patternIndex != lastSelectedPattern)
                     {
                         patternIndex = GamePlayData.Instance
-                            .patternsByDifficultyZigZag[(int) Singleton<GamePlayManager>.Instance.Difficulty].patterns[
+                            .patternsByDifficultyZigZag[(int) GamePlayManager.Instance.Difficulty].patterns[
                                 Random.Range(0,
                                     GamePlayData.Instance.patternsByDifficultyZigZag[
-                                        (int) Singleton<GamePlayManager>.Instance.Difficulty].patterns.Length)];
+                                        (int) GamePlayManager.Instance.Difficulty].patterns.Length)];
                     }
 
                     limit++;
@@ -194,10 +194,10 @@ public class PlatformManagerOptimized : MonoBehaviour
                     while (patternIndex == lastSelectedPattern)
                     {
                         patternIndex = GamePlayData.Instance
-                            .patternsByDifficultyZigZag[(int) Singleton<GamePlayManager>.Instance.Difficulty].patterns[
+                            .patternsByDifficultyZigZag[(int) GamePlayManager.Instance.Difficulty].patterns[
                                 Random.Range(0,
                                     GamePlayData.Instance.patternsByDifficultyZigZag[
-                                        (int) Singleton<GamePlayManager>.Instance.Difficulty].patterns.Length)];
+                                        (int) GamePlayManager.Instance.Difficulty].patterns.Length)];
                     }
 
                     limit = 1;
@@ -205,10 +205,10 @@ public class PlatformManagerOptimized : MonoBehaviour
                 else
                 {
                     patternIndex = GamePlayData.Instance
-                        .patternsByDifficultyZigZag[(int) Singleton<GamePlayManager>.Instance.Difficulty].patterns[
+                        .patternsByDifficultyZigZag[(int) GamePlayManager.Instance.Difficulty].patterns[
                             Random.Range(0,
                                 GamePlayData.Instance.patternsByDifficultyZigZag[
-                                    (int) Singleton<GamePlayManager>.Instance.Difficulty].patterns.Length)];
+                                    (int) GamePlayManager.Instance.Difficulty].patterns.Length)];
 
                     if (patternIndex == lastSelectedPattern)
                     {
@@ -245,7 +245,7 @@ public class PlatformManagerOptimized : MonoBehaviour
             startActivatingCoins = !startActivatingCoins;
         }
 
-        if (startActivatingCoins && Singleton<GamePlayManager>.Instance.currentGameMode != GameMode.normal)
+        if (startActivatingCoins && GamePlayManager.Instance.currentGameMode != GameMode.normal)
         {
             _platform.ActivateCoins();
         }

@@ -33,7 +33,7 @@ public class PowerUp : MonoBehaviour {
     
     private void OnTriggerEnter() {
         AudioManager.instance.PlaySoundEffect(SoundEffects.collect);
-        Singleton<GamePlayManager>.Instance.GameScore.OnCollected();
+        GamePlayManager.Instance.GameScore.OnCollected();
         GameObject effect = Instantiate(collectEffect, mTransform.position, Quaternion.identity);
         // This hides the parent object, not this one.
         mTransform.parent.gameObject.SetActive(false);

@@ -110,7 +110,7 @@ public class StickAnimationController : MonoBehaviour
 
     public void AdjustAnimation(float fractionLeft)
     {
-        if(Singleton<GamePlayManager>.Instance.currentGameMode == GameMode.zigzag)
+        if(GamePlayManager.Instance.currentGameMode == GameMode.zigzag)
         {
             return;
         }

@@ -41,7 +41,7 @@ namespace SwipeThrowModule{
 		}
 
 		public void UpdateScore(){
-			_score = Singleton<GamePlayManager>.Instance.GameScore.GetScore();
+			_score = GamePlayManager.Instance.GameScore.GetScore();
 			scoreLabel.text = _score.ToString ();
 		}
 		
