@@ -119,7 +119,7 @@ public class GameOverScreen : MonoBehaviour {
     {
         // The step uses the delta time of the frame the timer starts in. At a steady 60 fps with
         // waitForContinue of 3, that is 1/180 per frame, emptying in about 3 s.
-        float decrement = 1 * Time.deltaTime / MiscData.Instance.waitForContinue;
+        float decrement = Time.deltaTime / MiscData.Instance.waitForContinue;
         continueTimerFillImage.fillAmount = 1F;
 
          while (continueTimerFillImage.fillAmount > 0)

@@ -44,7 +44,7 @@ public class ObjectPool : MonoBehaviour {
 			Debug.LogError("set the object to pool first");
 			return null;
 		}
-		GameObject newObject = Instantiate (pooledObject) as GameObject;
+		GameObject newObject = Instantiate (pooledObject);
 		newObject.name = pooledObject.name + "_" + _objects.Count;
 		newObject.SetActive (false);
 		_objects.Add(newObject);

@@ -101,7 +101,7 @@ public class PlatformManagerOptimized : MonoBehaviour
 
     private void AddPlatformToPath(PlatformType platType)
     {
-        Transform _outterPanel = Instantiate<Transform>(prefabs[(int) platType], parentObj);
+        Transform _outterPanel = Instantiate(prefabs[(int) platType], parentObj);
         Platform _platform = _outterPanel.GetComponent<Platform>();
         _outterPanel.SetActive(false);
         paths[(int) platType].Add(_platform);

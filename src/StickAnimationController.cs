@@ -148,7 +148,7 @@ public class StickAnimationController : MonoBehaviour
 
         // Example: fractionLeft 1.6, adj 0.85, animator speed 1 and a 1 s clip give 0.85 × (0.85 +
         // 0.75/0.35) ≈ 2.54 s.
-        wait = 0.85f * (((adj / (mAnimator.speed)) + ((fractionLeft - adj) / (slowSpeed)))) *
+        wait = 0.85f * (adj / mAnimator.speed + (fractionLeft - adj) / slowSpeed) *
                rotateClip.length;
         Invoke("OnRotationsFinished", wait);
     }

@@ -287,16 +287,16 @@ public class StickController : MonoBehaviour
         {
             Debug.DrawRay(topHitPoint.position, topHitPoint.forward);
 
-            mRigidBody.AddForceAtPosition((1f) * (timesLeftToRotate) * topHitPoint.forward, topHitPoint.position, ForceMode.Impulse);
+            mRigidBody.AddForceAtPosition(timesLeftToRotate * topHitPoint.forward, topHitPoint.position, ForceMode.Impulse);
    
         }
         else if (timesLeftToRotate <= .5f)
         {
-            mRigidBody.AddForceAtPosition((1f) * (timesLeftToRotate) * topHitPoint.forward, topHitPoint.position, ForceMode.Impulse);
+            mRigidBody.AddForceAtPosition(timesLeftToRotate * topHitPoint.forward, topHitPoint.position, ForceMode.Impulse);
         } 
         else if (timesLeftToRotate <= .75f)
         {
-            mRigidBody.AddForceAtPosition((1f) * (1 - timesLeftToRotate) * -bottomHitPoint.forward, bottomHitPoint.position, ForceMode.Impulse);
+            mRigidBody.AddForceAtPosition((1 - timesLeftToRotate) * -bottomHitPoint.forward, bottomHitPoint.position, ForceMode.Impulse);
         } 
         else 
         {

@@ -65,13 +65,10 @@ public class SwipeCalibrator : MonoBehaviour
 
     public float GetSwipeSpeed(Vector2 swipeDelta, float age)
     {
-        float speed = 0;
-        float swipeAge = age;
+        float speed = Mathf.Clamp(swipeDelta.magnitude, ExpectedMinSwipeLength, ExpectedMaxSwipeLength)
+            - Mathf.Clamp(age, ExpectedMinSwipeDuration, ExpectedMaxSwipeDuration) * swipeDurationFactor;
 
-        speed = Mathf.Clamp(swipeDelta.magnitude, ExpectedMinSwipeLength, ExpectedMaxSwipeLength)
-            - Mathf.Clamp(swipeAge, ExpectedMinSwipeDuration, ExpectedMaxSwipeDuration) * swipeDurationFactor;
-
-        if (swipeAge > ExpectedMaxSwipeDuration)
+        if (age > ExpectedMaxSwipeDuration)
             speed = ExpectedMinSwipeSpeed;
 
         speed = ThrowCalculations.ConvertValueToRange(speed, ExpectedMinSwipeSpeed, ExpectedMaxSwipeSpeed);

@@ -104,7 +104,7 @@ namespace SwipeThrowModule{
 				_currentBallToShoot.Shoot(throwTarget, 0);
 
 				//	for eval purposes
-				throwInfoLabel.text = "force : " + swipeSpeed.ToString() + " DirX :  " + ((float) System.Math.Round(swipeDir.x, 2)).ToString();
+				throwInfoLabel.text = "force : " + swipeSpeed.ToString() + " DirX :  " + swipeDir.x.ToString();
 				DemoManager.instance.ThrowForceBar.UpdateValueTo (swipeSpeed);
 				DemoManager.instance.ThrowDirectionBar.UpdateValueTo (swipeDir.x);
 			}

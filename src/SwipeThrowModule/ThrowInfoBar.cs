@@ -126,7 +126,7 @@ namespace SwipeThrowModule
                 _perfectValues.Add(ThrowCalculations.ConvertValueToRange(val, minBarVal, maxBarVal));
 
                 // Show the indicators on the bar with UI prefabs
-                GameObject go = (GameObject)Instantiate(valueIndicatorPrefab);
+                GameObject go = Instantiate(valueIndicatorPrefab);
                 go.transform.parent = transform.Find("Sliding Area");
                 // First sibling draws the marker behind the handle and the other children.
                 go.transform.SetAsFirstSibling();

@@ -77,7 +77,7 @@ namespace com.quavovel.util
 
         public T loadAsset<T>(string assetPath, AssetBundle assetBundle) where T : UnityEngine.Object
         {
-            var obj = (T)null;
+            T obj = null;
             if (assetBundle == null)
             {
                 CDebug.Warn("AssetBundle Is Null");
@@ -119,7 +119,7 @@ namespace com.quavovel.util
         }
         private T getResourceAsset<T>(string assetPath) where T : UnityEngine.Object
         {
-            int index = ("Assets").Length + 1;
+            int index = "Assets".Length + 1;
             assetPath = assetPath.Substring(index, assetPath.Length - index);
             assetPath = assetPath.Substring(0, assetPath.LastIndexOf('.'));
             var asset = Resources.Load<T>(assetPath);

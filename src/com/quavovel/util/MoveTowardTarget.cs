@@ -14,8 +14,7 @@ public class MoveTowardTarget : MonoBehaviour {
 		
 		// Speed is set so the trip takes about time seconds. A distance of 5 with time 0.25 gives
 		// a speed of 20.
-		float tempTime = 1/time;
-		speed = Vector3.Distance(target, transform.position)*tempTime;
+		speed = Vector3.Distance(target, transform.position)*(1/time);
 	}
 	
 	void LateUpdate () {

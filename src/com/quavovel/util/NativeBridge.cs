@@ -77,9 +77,7 @@ public class NativeBridge : MonoBehaviour
         
         public bool CheckInternetStatus()
         {
-            bool status = false;
-            status = getAndroidLib().Call<bool>("CheckActiveInternetConnection", getActivityContext());
-            return status;
+            return getAndroidLib().Call<bool>("CheckActiveInternetConnection", getActivityContext());
         }
         
         

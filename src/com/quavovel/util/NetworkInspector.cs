@@ -10,7 +10,7 @@ public class NetworkInspector : MonoBehaviour, IManager {
 		get{
 			if(_Instance == null){
 				GameObject go = new GameObject("NetworkInspector");
-				_Instance = (NetworkInspector)go.AddComponent<NetworkInspector>();
+				_Instance = go.AddComponent<NetworkInspector>();
 			}
 			return _Instance;
 		}
