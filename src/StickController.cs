@@ -138,7 +138,7 @@ public class StickController : MonoBehaviour
         Debug.Log("Speed : " + speed);
 
         //uses direction to calculate where stick should fall down (in z angle)
-        float zAngle = SwipeThrowModule.ThrowCalculations.SplitValueInto(90 - Mathf.Atan2(dir.y, dir.x) * 180 / Mathf.PI, 15, -90f, 90f);
+        float zAngle = SwipeThrowModule.ThrowCalculations.SplitValueInto(90 - Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg, 15, -90f, 90f);
         
 
         // Swipe speed becomes whole turns plus a fraction; e.g. speed 2 with weight 1 gives 5 * 2

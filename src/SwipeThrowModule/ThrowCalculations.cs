@@ -19,7 +19,7 @@ namespace SwipeThrowModule{
 		public static Vector3 GetVelocityToHitTarget(Rigidbody rBody, Vector3 target, float shootAngle)
 		{
 			Vector3 diff = target - rBody.transform.position;
-			shootAngle = GetAngleInRangeToShoot(diff, shootAngle * Mathf.PI / 180);
+			shootAngle = GetAngleInRangeToShoot(diff, shootAngle * Mathf.Deg2Rad);
 
 			float height = diff.y;
 			diff.y = 0;
@@ -27,7 +27,7 @@ namespace SwipeThrowModule{
 
 			float velocity = Mathf.Sqrt(Mathf.Pow(dist, 2) * -Physics.gravity.y/ (dist * Mathf.Sin(2 * shootAngle) - 2 * height * Mathf.Pow(Mathf.Cos(shootAngle), 2)));
 
-			Vector3 velocityVector = velocity * (Mathf.Cos(shootAngle) * diff.normalized + Mathf.Sin(shootAngle)*new Vector3(0,1,0));
+			Vector3 velocityVector = velocity * (Mathf.Cos(shootAngle) * diff.normalized + Mathf.Sin(shootAngle)*Vector3.up);
 
 			return velocityVector;
 		}

@@ -130,7 +130,7 @@ namespace SwipeThrowModule
                 go.transform.parent = transform.Find("Sliding Area");
                 // First sibling draws the marker behind the handle and the other children.
                 go.transform.SetAsFirstSibling();
-                go.transform.localScale = new Vector3(1, 1, 1);
+                go.transform.localScale = Vector3.one;
 
                 RectTransform rectTrans = go.GetComponent<RectTransform>();
                 rectTrans.pivot = new Vector2(.5f, .5f);
