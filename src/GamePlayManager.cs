@@ -48,7 +48,7 @@ public class GamePlayManager : Singleton<GamePlayManager> {
 
     public GameMode currentGameMode;
 
-    #region Intiialisation
+    #region Initialisation
 	// Use this for initialization
 	void Start () {
         GameScore = new ScoreInfo();

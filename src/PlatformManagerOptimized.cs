@@ -101,9 +101,9 @@ public class PlatformManagerOptimized : MonoBehaviour
 
     private void AddPlatformToPath(PlatformType platType)
     {
-        Transform _outterPanel = Instantiate(prefabs[(int) platType], parentObj);
-        Platform _platform = _outterPanel.GetComponent<Platform>();
-        _outterPanel.SetActive(false);
+        Transform _platformTransform = Instantiate(prefabs[(int) platType], parentObj);
+        Platform _platform = _platformTransform.GetComponent<Platform>();
+        _platformTransform.SetActive(false);
         paths[(int) platType].Add(_platform);
     }
 
@@ -312,7 +312,7 @@ public class PlatformManagerOptimized : MonoBehaviour
             // Moves the oldest tile to just past the frontmost one. The indices then advance
             // round-robin, and the moved tile becomes the new front.
             groundPool[groundIndexToRecycle].position = groundPool[lastGroundIndex].position + groundLength;
-            int temp = groundIndexToRecycle;
+            int recycledIndex = groundIndexToRecycle;
             if (groundIndexToRecycle < groundPool.Length - 1)
             {
                 groundIndexToRecycle++;
@@ -322,7 +322,7 @@ public class PlatformManagerOptimized : MonoBehaviour
                 groundIndexToRecycle = 0;
             }
 
-            lastGroundIndex = temp;
+            lastGroundIndex = recycledIndex;
         }
     }
 

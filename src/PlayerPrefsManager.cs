@@ -106,7 +106,7 @@ public class PlayerPrefsManager {
         }
     }
 
-    public static QualityLevel SelecteQualityLevel
+    public static QualityLevel SelectedQualityLevel
     {
         get
         {

@@ -115,20 +115,20 @@ public class StickAnimationController : MonoBehaviour
             return;
         }
         // Called with values from 1 to under 2, this gives the fractional part. For example, 1.6
-        // gives 0.6 → temp 2 → adj 0.85.
+        // gives 0.6 → quarter 2 → adj 0.85.
         float deci = fractionLeft % (int)fractionLeft;
-        int temp = Mathf.FloorToInt(deci * 4);
+        int quarter = Mathf.FloorToInt(deci * 4);
         float adj = 0f;
         float wait = 0f;
-        if (temp == 0)
+        if (quarter == 0)
         {
             adj = 0.6f;
         }
-        else if (temp == 1)
+        else if (quarter == 1)
         {
             adj = 0.8f;
         }
-        else if (temp == 2)
+        else if (quarter == 2)
         {
             adj = 0.85f;
         }
@@ -160,9 +160,9 @@ public class StickAnimationController : MonoBehaviour
 
     public float GetAnimationProgress()
     {
-        float temp = mAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+        float normalizedTime = mAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime;
         // Progress within the current loop. A normalizedTime of 2.3 gives 0.3.
-        return temp - Mathf.Floor(temp);
+        return normalizedTime - Mathf.Floor(normalizedTime);
     }
 
     public float GetCurrentRotationProgress()

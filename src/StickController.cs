@@ -35,7 +35,7 @@ public class StickController : MonoBehaviour
     Vector3 origStartPos;   ///stick's original start position
     Vector3 origStartRot;   ///stick's original start rotation
     Vector3 lastErectPos;   ///last stick position when stick is upright
-    Vector3 startRot;   ///stsick's start rotation for this iteration
+    Vector3 startRot;   ///stick's start rotation for this iteration
 
     StickRotateBehaviour stickRotateBehaviour;
     RaycastHit hit;

@@ -34,8 +34,8 @@ namespace com.quavovel.util
                 {
                     while (mainThreadQueue.Count > 0)
                     {
-                        var mainThread = mainThreadQueue.Dequeue();
-                        mainThread.Invoke();
+                        var mainThreadDelegate = mainThreadQueue.Dequeue();
+                        mainThreadDelegate.Invoke();
                     }
                 }
                 finally
