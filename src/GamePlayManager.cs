@@ -177,10 +177,6 @@ public class GamePlayManager : Singleton<GamePlayManager> {
         {
             gamePlayServices.OnAddScoreToLeaderBoard(score);
         }
-        if (PlayerPrefsManager.CheckForHighScore(score))
-        {
-            gamePlayServices.OnAddScoreToLeaderBoard(score);
-        }
         // Runs are continues plus one, e.g. 2 after one continue.
         UIManager.Instance.gameOverScreen.UpdateInfo(GameScore, timesContinued + 1);
 

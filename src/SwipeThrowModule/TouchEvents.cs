@@ -86,7 +86,7 @@ namespace SwipeThrowModule
 		/// </summary>
 		public void OnTouchHeldDown(TouchInstance touch)
 		{
-			// Not subscribed to any TouchController event in Start.
+			// Not subscribed to any TouchController event in OnEnable.
 			Debug.Log("Touch " + touch.touchIndex + " began touching the screen for a long time");
 		}
 

@@ -6,6 +6,10 @@ namespace com.quavovel.util{
 
 public class NetworkInspector : MonoBehaviour, IManager {
 	static NetworkInspector _Instance;
+	/// <summary>
+	/// Lazily creates its own GameObject; OnDestroy clears the reference, so the next access builds
+	/// a fresh one.
+	/// </summary>
 	public static NetworkInspector Instance{
 		get{
 			if(_Instance == null){
@@ -19,10 +23,6 @@ public class NetworkInspector : MonoBehaviour, IManager {
 		_Instance = null;
 	}
 
-	/// <summary>
-	/// Lazily creates its own GameObject; OnDestroy clears the reference, so the next access builds
-	/// a fresh one.
-	/// </summary>
 	public void isInternetWorking(UnityAction<bool> onComplete){
 		StartCoroutine(isInternetConnected(onComplete));
 	}
